@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// Spins the car a further 0.75 degrees each frame, so speed follows frame rate.
+/// </summary>
+public class Car_Rotator : MonoBehaviour
+{
+   
+    private float y;
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        y += 0.75f;
+        gameObject.transform.localEulerAngles = new Vector3(transform.rotation.x,transform.rotation.y+y,transform.rotation.z);
+    }
+}
