@@ -57,7 +57,7 @@ public class GameManager : MonoBehaviour
         nextCoin = coinsContainer.transform.GetChild(curCoinIndex + coinJump).gameObject;
         coinsContainer.transform.GetChild(curCoinIndex + coinJump).gameObject.SetActive(true);
         setCameraSettingsForCar(carSelected);
-        target = PlayerPrefs.GetInt("target");
+        target = PlayerPrefs.GetInt("level" + lvl + "Coins");
         coinsCollectedText.text = "" + coinsCollected + "/" + target;
 	    
 	    objectiveText.text = "Collect "+target+ " Coins before Timer Ends!";

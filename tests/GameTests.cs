@@ -1,0 +1,141 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class GameTests
+{
+    const string toLevels = "wait 6;click Start;click Start;";
+    const string toLevel1 = toLevels + "click Level1;wait 6;";
+
+    // Runs play on a save file with commands split at ';' and returns what it printed at launch
+    // (index 0) and after each command.
+    static string[] Play(string commands, string prefs = null)
+    {
+        var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Play.dll"))
+            { RedirectStandardInput = true, RedirectStandardOutput = true };
+        start.Environment["PLAYERPREFS_FILE"] = prefs ?? Path.GetTempFileName();
+        using var play = Process.Start(start);
+        play.StandardInput.Write(commands.Replace(';', '\n'));
+        play.StandardInput.Close();
+        return play.StandardOutput.ReadToEnd().Split("> ");
+    }
+
+    [Fact]
+    public void LaunchShowsTheBannerAndOpensTheMenuAfterFiveSeconds()
+    {
+        var screens = Play("wait 4.9;wait 0.2");
+        Assert.Contains("banner: top\n", screens[1]);
+        Assert.Contains("scene Loading, music 1", screens[1]);
+        Assert.Contains("scene Menu, music 1", screens[2]);
+    }
+
+    [Fact]
+    public void GlobalsSurvivesAndItsCopyInAReloadedLoadingSceneIsDestroyed()
+    {
+        var screens = Play(toLevel1);
+        Assert.Contains("scene MainGame, music 0.4", screens[5]);
+        Assert.Single(screens, s => s.Contains("banner"));
+    }
+
+    [Fact]
+    public void PickerStepsThroughTheVehiclesAndBackRestoresTheMenu()
+    {
+        var screens = Play("wait 6;click Start;click NextCar;click NextCar;click NextCar;click PreviousCar;click PreviousCar;click Back;click Start");
+        Assert.Contains("sound: ClickSound\nadvert: HZVideoAd", screens[2]);
+        Assert.Contains("shown: SelectBikeCanvas Start[NextSprite] Back NextCar\nvehicle: Car1", screens[2]);
+        Assert.Contains("Back PreviousCar\nvehicle: Car3", screens[5]);
+        Assert.Contains("Back NextCar\nvehicle: Car1", screens[7]);
+        Assert.Contains("shown: MenuCanvas Logo Start[StartSprite] MoreGames RateUs RestorePurchase RemoveAds\n", screens[8]);
+        Assert.DoesNotContain("vehicle", screens[8]);
+        Assert.Contains("vehicle: Car1", screens[9]);
+    }
+
+    [Fact]
+    public void ConfirmSavesTheVehicleAndOpensTheLevelScene()
+    {
+        var prefs = Path.GetTempFileName();
+        Assert.Contains("scene Level", Play("wait 6;click Start;click NextCar;click Start", prefs)[4]);
+        Assert.Contains("carSelected=1", File.ReadAllLines(prefs));
+    }
+
+    [Fact]
+    public void RotatorsTurnThreeQuartersOfADegreeAFrame()
+    {
+        var car = new GameObject("Car").AddComponent<Car_Rotator>();
+        var coin = new GameObject("Coin").AddComponent<Coin_Rotator>();
+        Engine.Frame(1 / 30f);
+        Engine.Frame(1 / 30f);
+        Assert.InRange(car.transform.localEulerAngles.y, 1.5f, 1.52f);
+        var tilt = coin.transform.localEulerAngles;
+        Assert.Equal((90f, -58f), (tilt.x, tilt.z));
+        Assert.InRange(tilt.y, 1.5f, 3f);
+    }
+
+    [Fact]
+    public void LockedLevelIsRefusedAndAnUnlockedOneOpensMainGameThroughLoading()
+    {
+        var screens = Play(toLevels + "click Level2;click Level1;wait 6");
+        Assert.Contains("shown: Level1 Level2 Level2Lock Level3 Level3Lock", screens[3]);
+        Assert.Contains("sound: ClickSound\nscene Level", screens[4]);
+        Assert.Contains("scene Loading", screens[5]);
+        Assert.Contains("scene MainGame", screens[6]);
+    }
+
+    [Fact]
+    public void LevelStartsWithTheSavedVehicleAndTheLevelsTarget()
+    {
+        var screens = Play("wait 6;click Start;click NextCar;click NextCar;click Start;click Level1;wait 6;click Continue");
+        Assert.Contains("music 0.4\ntexts: 0/12 | Collect 12 Coins before Timer Ends!", screens[7]);
+        Assert.Contains("Objective Continue\nvehicle: Car3, touch control, driving, siren on; camera on Car3 and Car3Rider", screens[7]);
+        Assert.DoesNotContain("Objective", screens[8]);
+    }
+
+    [Fact]
+    public void PauseShowsItsPanelAndAnAdvertAndResumeHidesIt()
+    {
+        var screens = Play(toLevel1 + "click Pause;click Resume");
+        Assert.Contains("advert: HZVideoAd", screens[6]);
+        Assert.Contains("PausePanel Resume", screens[6]);
+        Assert.DoesNotContain("PausePanel", screens[7]);
+    }
+
+    [Fact]
+    public void ReplayAndMainMenuFromThePausedGameUnfreezeTime()
+    {
+        var screens = Play(toLevel1 + "click Pause;click Replay;wait 6;click Pause;click MainMenu;" + toLevel1.Substring(7));
+        Assert.Contains("scene MainGame, music 0.4\ntexts: 0/12", screens[8]);
+        Assert.Contains("scene Menu", screens[10]);
+        Assert.Contains("scene MainGame", screens[14]);
+    }
+
+    [Fact]
+    public void StoreButtonsOpenTheirPagesAndPurchaseButtonsOnlyClick()
+    {
+        var screens = Play("wait 6;click MoreGames;click RateUs;click RestorePurchase;click RemoveAds");
+        Assert.Contains("open URL https://play.google.com/store/apps/developer?id=Sample+Studio", screens[2]);
+        Assert.Contains("open URL market://details?id=com.samplestudio.racing", screens[3]);
+        Assert.StartsWith("click RestorePurchase\nsound: ClickSound\nscene Menu", screens[4]);
+        Assert.StartsWith("click RemoveAds\nsound: ClickSound\nscene Menu", screens[5]);
+    }
+
+    [Fact]
+    public void AdvertShowsAVideoBeforeAnInterstitial()
+    {
+        var output = new StringWriter();
+        Console.SetOut(output);
+        var inactive = new GameObject("Globals");
+        inactive.SetActive(false);
+        var globals = inactive.AddComponent<Globals>();
+        Heyzap.HeyzapAds.Start("id", 0);
+        Heyzap.HZInterstitialAd.Fetch();
+        globals.showInterstitialAd();
+        Heyzap.HZVideoAd.Fetch();
+        globals.showInterstitialAd();
+        globals.showInterstitialAd();
+        Assert.Equal("advert: HZInterstitialAd\nadvert: HZVideoAd\nadvert: HZVideoAd\n", output.ToString());
+    }
+}
