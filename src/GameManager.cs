@@ -80,11 +80,11 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void coinCollected()
     {
-        coinsCollectedText.text = "" + coinsCollected + "/" + target;
         coinsCollected++;
-        // With target 12, the thirteenth coin starts completion; the flag stops a second coroutine
+        coinsCollectedText.text = "" + coinsCollected + "/" + target;
+        // The coin that reaches the target starts completion; the flag stops a second coroutine
         // from starting.
-        if (coinsCollected > target && !isLevelCompleted)
+        if (coinsCollected >= target && !isLevelCompleted)
         {
             isLevelCompleted = true;
             // Driving stops at once, but the panel waits 3.5 seconds.

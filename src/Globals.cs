@@ -26,8 +26,8 @@ public class Globals : MonoBehaviour
     }
     void Start()
     {
-        // Whenever the marker key does not hold 1234567, this resets every level and car lock and
-        // the coin targets. 0 means unlocked, 1 locked.
+        // On a first launch the marker key does not yet hold 1234567: this writes the default level
+        // and car locks and the coin targets, then the marker. 0 means unlocked, 1 locked.
         if (PlayerPrefs.GetInt("myCusomKey") != 1234567)
         {
             PlayerPrefs.SetInt("level1Locked", 0);
@@ -73,6 +73,7 @@ public class Globals : MonoBehaviour
             PlayerPrefs.SetInt("level16Coins", 135);
             PlayerPrefs.SetInt("level17Coins", 137);
             PlayerPrefs.SetInt("level18Coins", 142);
+            PlayerPrefs.SetInt("myCusomKey", 1234567);
 
             PlayerPrefs.Save();
         }

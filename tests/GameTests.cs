@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +12,8 @@ public class GameTests
 {
     const string toLevels = "wait 6;click Start;click Start;";
     const string toLevel1 = toLevels + "click Level1;wait 6;";
+
+    static string Touches(int count) => string.Concat(Enumerable.Repeat("touch;", count));
 
     // Runs play on a save file with commands split at ';' and returns what it printed at launch
     // (index 0) and after each command.
@@ -39,6 +43,18 @@ public class GameTests
         var screens = Play(toLevel1);
         Assert.Contains("scene MainGame, music 0.4", screens[5]);
         Assert.Single(screens, s => s.Contains("banner"));
+    }
+
+    [Fact]
+    public void FirstLaunchWritesTheDefaultsAndALaterLaunchKeepsProgress()
+    {
+        var prefs = Path.GetTempFileName();
+        Play("wait 6", prefs);
+        var saved = File.ReadAllText(prefs);
+        foreach (var pref in new[] { "level1Locked=0", "level2Locked=1", "level18Locked=1", "car1Locked=0", "car3Locked=1", "level18Coins=142" })
+            Assert.Contains(pref + "\n", saved);
+        File.WriteAllText(prefs, saved.Replace("level2Locked=1", "level2Locked=0"));
+        Assert.Contains("shown: Level1 Level2 Level3 Level3Lock", Play(toLevels, prefs)[3]);
     }
 
     [Fact]
@@ -92,6 +108,32 @@ public class GameTests
         Assert.Contains("music 0.4\ntexts: 0/12 | Collect 12 Coins before Timer Ends!", screens[7]);
         Assert.Contains("Objective Continue\nvehicle: Car3, touch control, driving, siren on; camera on Car3 and Car3Rider", screens[7]);
         Assert.DoesNotContain("Objective", screens[8]);
+    }
+
+    [Fact]
+    public void CollectingTheLevelsCoinsStopsDrivingAndCompletesTheLevelAfterThreeAndAHalfSeconds()
+    {
+        var prefs = Path.GetTempFileName();
+        var screens = Play(toLevel1 + Touches(12) + "wait 3.4;wait 0.2", prefs);
+        Assert.Contains("sound: CoinSound\nscene MainGame, music 0.4\ntexts: 1/12", screens[6]);
+        Assert.Contains("texts: 12/12", screens[17]);
+        Assert.Contains("stopped", screens[17]);
+        Assert.DoesNotContain("CompletePanel", screens[18]);
+        Assert.Contains("advert: HZVideoAd", screens[19]);
+        Assert.Contains("CompletePanel NextLevel Replay MainMenu", screens[19]);
+        Assert.Contains("level2Locked=0", File.ReadAllLines(prefs));
+    }
+
+    [Fact]
+    public void NextLevelTakesTheFollowingLevelsTargetAndWrapsFrom18To1()
+    {
+        var prefs = Path.GetTempFileName();
+        Play("wait 6", prefs);
+        File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("level18Locked=1", "level18Locked=0"));
+        var screens = Play(toLevels + "click Level18;wait 6;" + Touches(142) + "wait 4;click NextLevel;wait 6;"
+            + Touches(12) + "wait 4;click NextLevel;wait 6", prefs);
+        var targets = screens.Select(s => Regex.Match(s, @"texts: 0/(\d+)").Groups[1].Value).Where(t => t != "").Distinct();
+        Assert.Equal(new[] { "142", "12", "17" }, targets);
     }
 
     [Fact]
