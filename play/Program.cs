@@ -159,6 +159,8 @@ public static class Program
         game.coinsContainer = Make("Coins");
         for (int i = 1; i <= 142; i++) Make("Coin" + i, true, game.coinsContainer.transform).AddComponent<Coin_Rotator>();
         game.coinsCollectedText = Label("CoinsText");
+        game.timerText = Label("TimerText");
+        game.timeLimit = 60;
         Panel("Pause", true, game.pauseClicked);
         Panel("MainMenu", true, game.mainMenuClicked);
         game.objectiveContainer = Panel("Objective", false);

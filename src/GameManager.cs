@@ -29,6 +29,9 @@ public class GameManager : MonoBehaviour
     public Text coinsCollectedText;
     public GameObject objectiveContainer;
     public Text objectiveText;
+    public float timeLimit;
+    public Text timerText;
+    private bool isLevelFailed;
 
     private int coinJump = 3;
     void Start()
@@ -68,7 +71,19 @@ public class GameManager : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-
+        // Counts down in scaled time, so a paused game keeps its time; it stops once the level ends.
+        if (isLevelCompleted || isLevelFailed)
+        {
+            return;
+        }
+        timeLimit -= Time.deltaTime;
+        if (timeLimit <= 0)
+        {
+            timeLimit = 0;
+            isLevelFailed = true;
+            levelFailed();
+        }
+        timerText.text = "" + Mathf.CeilToInt(timeLimit);
     }
 
     void setCameraSettingsForCar(int id)

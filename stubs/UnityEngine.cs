@@ -133,6 +133,8 @@ namespace UnityEngine
         public void Play() => Console.WriteLine("sound: " + gameObject.name);
     }
 
+    public static class Mathf { public static int CeilToInt(float f) => (int)MathF.Ceiling(f); }
+
     public static class Debug { public static void Log(object message) => Console.WriteLine(message); }
 
     public static class Time

@@ -105,7 +105,7 @@ public class GameTests
     public void LevelStartsWithTheSavedVehicleAndTheLevelsTarget()
     {
         var screens = Play("wait 6;click Start;click NextCar;click NextCar;click Start;click Level1;wait 6;click Continue");
-        Assert.Contains("music 0.4\ntexts: 0/12 | Collect 12 Coins before Timer Ends!", screens[7]);
+        Assert.Contains("music 0.4\ntexts: 0/12 | 60 | Collect 12 Coins before Timer Ends!", screens[7]);
         Assert.Contains("Objective Continue\nvehicle: Car3, touch control, driving, siren on; camera on Car3 and Car3Rider", screens[7]);
         Assert.DoesNotContain("Objective", screens[8]);
     }
@@ -134,6 +134,24 @@ public class GameTests
             + Touches(12) + "wait 4;click NextLevel;wait 6", prefs);
         var targets = screens.Select(s => Regex.Match(s, @"texts: 0/(\d+)").Groups[1].Value).Where(t => t != "").Distinct();
         Assert.Equal(new[] { "142", "12", "17" }, targets);
+    }
+
+    [Fact]
+    public void TimerCountsDownExceptWhenPausedAndRunningOutShowsTheFailPanel()
+    {
+        var screens = Play(toLevel1 + "wait 1;click Pause;wait 10;click Resume;wait 60;click Replay;wait 6");
+        var timers = screens.Select(s => Regex.Match(s, @"texts: 0/12 \| (\d+)").Groups[1].Value).ToArray();
+        Assert.Equal(("60", "59", "59"), (timers[5], timers[6], timers[8]));
+        Assert.Contains("FailPanel Replay MainMenu", screens[10]);
+        Assert.Equal("60", timers[12]);
+    }
+
+    [Fact]
+    public void CompletedLevelDoesNotFailWhenTheTimeRunsOut()
+    {
+        var screens = Play(toLevel1 + Touches(12) + "wait 61");
+        Assert.Contains("CompletePanel", screens.Last());
+        Assert.DoesNotContain("FailPanel", screens.Last());
     }
 
     [Fact]
