@@ -10,8 +10,9 @@ using Xunit;
 
 public class GameTests
 {
+    const string menuToLevel1 = "click Start;click Start;click Level1;wait 6;";
     const string toLevels = "wait 6;click Start;click Start;";
-    const string toLevel1 = toLevels + "click Level1;wait 6;";
+    const string toLevel1 = "wait 6;" + menuToLevel1;
 
     static string Touches(int count) => string.Concat(Enumerable.Repeat("touch;", count));
 
@@ -29,19 +30,13 @@ public class GameTests
     }
 
     [Fact]
-    public void LaunchShowsTheBannerAndOpensTheMenuAfterFiveSeconds()
+    public void LaunchShowsTheBannerOpensTheMenuAfterFiveSecondsAndGlobalsSurvivesAlone()
     {
-        var screens = Play("wait 4.9;wait 0.2");
+        var screens = Play("wait 4.9;wait 0.2;click Start;click Start;click Level1;wait 6");
         Assert.Contains("banner: top\n", screens[1]);
         Assert.Contains("scene Loading, music 1", screens[1]);
         Assert.Contains("scene Menu, music 1", screens[2]);
-    }
-
-    [Fact]
-    public void GlobalsSurvivesAndItsCopyInAReloadedLoadingSceneIsDestroyed()
-    {
-        var screens = Play(toLevel1);
-        Assert.Contains("scene MainGame, music 0.4", screens[5]);
+        Assert.Contains("scene MainGame, music 0.4", screens[6]);
         Assert.Single(screens, s => s.Contains("banner"));
     }
 
@@ -166,7 +161,7 @@ public class GameTests
     [Fact]
     public void ReplayAndMainMenuFromThePausedGameUnfreezeTime()
     {
-        var screens = Play(toLevel1 + "click Pause;click Replay;wait 6;click Pause;click MainMenu;" + toLevel1.Substring(7));
+        var screens = Play(toLevel1 + "click Pause;click Replay;wait 6;click Pause;click MainMenu;" + menuToLevel1);
         Assert.Contains("scene MainGame, music 0.4\ntexts: 0/12", screens[8]);
         Assert.Contains("scene Menu", screens[10]);
         Assert.Contains("scene MainGame", screens[14]);
