@@ -16,6 +16,6 @@ public class Car_Rotator : MonoBehaviour
     void Update()
     {
         y += 0.75f;
-        gameObject.transform.localEulerAngles = new Vector3(transform.rotation.x,transform.rotation.y+y,transform.rotation.z);
+        gameObject.transform.localEulerAngles = new Vector3(transform.localEulerAngles.x,y,transform.localEulerAngles.z);
     }
 }

@@ -13,7 +13,7 @@ public class Coin_Rotator : MonoBehaviour
     {
         // Spins 0.75 degrees per frame about the fixed 90 and -58 tilt.
         y += 0.75f;
-        gameObject.transform.localEulerAngles = new Vector3(90,transform.rotation.y+y,-58);
+        gameObject.transform.localEulerAngles = new Vector3(90,y,-58);
     }
 
     private void OnTriggerEnter(Collider col)

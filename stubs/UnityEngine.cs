@@ -80,20 +80,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get; set; }
 
         public Transform GetChild(int index) => GameObject.all.Select(g => g.transform).Where(t => t.parent == this).ElementAt(index);
-
-        // Unity's order: the Z turn, then X, then Y.
-        public Quaternion rotation
-        {
-            get
-            {
-                var e = localEulerAngles;
-                float h = MathF.PI / 360;
-                float cx = MathF.Cos(e.x * h), sx = MathF.Sin(e.x * h), cy = MathF.Cos(e.y * h), sy = MathF.Sin(e.y * h);
-                float cz = MathF.Cos(e.z * h), sz = MathF.Sin(e.z * h);
-                return new Quaternion { x = cy * sx * cz + sy * cx * sz, y = sy * cx * cz - cy * sx * sz,
-                    z = cy * cx * sz - sy * sx * cz, w = cy * cx * cz + sy * sx * sz };
-            }
-        }
     }
 
     public class MonoBehaviour : Component
@@ -118,8 +104,6 @@ namespace UnityEngine
 
         public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
     }
-
-    public struct Quaternion { public float x, y, z, w; }
 
     public struct Color { public static readonly Color black; }
 
